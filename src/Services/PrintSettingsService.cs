@@ -39,8 +39,9 @@ namespace Fennotra.Printing.Utility.Services
         /// </summary>
         public PageSettings ShowPageSetup()
         {
+            var printerSettings = new PrinterSettings();
             PageSetupDialog psd = new PageSetupDialog
-                       {PrinterSettings = new PrinterSettings(), ShowNetwork = true};
+                       {PrinterSettings = printerSettings, PageSettings = printerSettings.DefaultPageSettings, ShowNetwork = true};
             var dialogResult = psd.ShowDialog();
 
             if (dialogResult == DialogResult.OK)
