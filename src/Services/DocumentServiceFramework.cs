@@ -303,6 +303,11 @@ namespace Fennotra.Printing.Utility.Services
                 {
                     builder.CurrentSection.PageSetup.Orientation = Orientation.Landscape;
                 }
+                else
+                {
+                    // A new section keeps the previous section's orientation.
+                    builder.CurrentSection.PageSetup.Orientation = Orientation.Portrait;
+                }
 
                 // The size is set after the orientation. Setting the orientation in Aspose swaps
                 // the current width and height, so the order matters here.
@@ -358,7 +363,7 @@ namespace Fennotra.Printing.Utility.Services
             }
             else
             {
-                var img = Image.FromFile(path);
+                using (var img = Image.FromFile(path))
                 using (var ms = new MemoryStream())
                 {
                     img.Save(ms, ImageFormat.Png);

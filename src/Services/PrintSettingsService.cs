@@ -23,8 +23,7 @@ namespace Fennotra.Printing.Utility.Services
                 dummyOwner.Visible = false;
                 if (pd.ShowDialog(dummyOwner) == DialogResult.OK)
                 {
-                    // This returns from inside the using block, so the dialog is disposed but the
-                    // hidden owner form is not closed on this path.
+                    dummyOwner.Close();
                     return pd.PrinterSettings;
                 }
                 dummyOwner.Close();
