@@ -54,9 +54,9 @@ namespace Aspose.Words.Drawing
         public VerticalAlignment VerticalAlignment { get; set; }
 
         /// <summary>
-        /// The image keeps its own size (its pixels at its resolution, 96 dpi where it has none), scaled down only to fit the
-        /// page. It is centred where centre relative to the page is asked for, else it stands at
-        /// the margins.
+        /// The image keeps its own size (its pixels at its resolution, 96 dpi where it has none),
+        /// scaled down only to fit the page. It is centred where centre relative to the page is
+        /// asked for, else it stands at the margins.
         /// </summary>
         internal RectangleF Place(PageSetup page)
         {

@@ -231,7 +231,6 @@ namespace Aspose.Words
             var points = PointsPerUnit(graphics);
             var scale = (float)Math.Min(pageWidth * points / page.Key.PageWidth, pageHeight * points / page.Key.PageHeight);
             var state = graphics.Save();
-            var unit = graphics.PageUnit;
             graphics.PageUnit = GraphicsUnit.Point;
             graphics.TranslateTransform(x * points, y * points);
             graphics.ScaleTransform(scale, scale);
@@ -242,7 +241,6 @@ namespace Aspose.Words
             }
 
             graphics.Restore(state);
-            graphics.PageUnit = unit;
             return scale;
         }
 

@@ -86,8 +86,8 @@ namespace Fennotra.Printing.Utility.Tests
         }
 
         /// <summary>
-        /// Program builds and verifies the container, every form with it, passes the licence check
-        /// and hands its arguments to the command line.
+        /// Program builds and verifies the container, every form with it, runs its licence set-up
+        /// (no licence ships, so it runs unlicensed) and hands its arguments to the command line.
         /// </summary>
         [Fact]
         public void ProgramStartsAndRunsTheCommandLine()
