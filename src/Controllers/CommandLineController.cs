@@ -36,12 +36,12 @@ namespace Fennotra.Printing.Utility.Controllers
                 {
                     case "printsettings":
                         var settings = _printSettingsService.ShowPrinterSettings();
-                        var serializedSettings = PrinterSettingsMapper.ToDocumentPrinterSettings(settings);
-                        if (serializedSettings != null)
+                        var documentPrinterSettings = PrinterSettingsMapper.ToDocumentPrinterSettings(settings);
+                        if (documentPrinterSettings != null)
                         {
                             // The JSON is written on one line so the calling program can read it
                             // as a single line.
-                            Console.WriteLine(JsonConvert.SerializeObject(serializedSettings,
+                            Console.WriteLine(JsonConvert.SerializeObject(documentPrinterSettings,
                                 Formatting.None, new JsonSerializerSettings
                                 {
                                     ReferenceLoopHandling = ReferenceLoopHandling.Ignore

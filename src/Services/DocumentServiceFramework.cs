@@ -42,12 +42,12 @@ namespace Fennotra.Printing.Utility.Services
                 graphicForPrintBitmap.PageUnit = GraphicsUnit.Millimeter;
                 graphicForPrintBitmap.ResetTransform();
                 
-                Image bmp2 = new Bitmap(printBitmap.Width, printBitmap.Height, PixelFormat.Format32bppArgb);
-                using (Graphics gBmp2 = Graphics.FromImage(bmp2))
+                Image argbImage = new Bitmap(printBitmap.Width, printBitmap.Height, PixelFormat.Format32bppArgb);
+                using (Graphics graphicForArgbImage = Graphics.FromImage(argbImage))
                 {
-                    gBmp2.DrawImage(printBitmap, 0, 0);
+                    graphicForArgbImage.DrawImage(printBitmap, 0, 0);
                 }
-                return bmp2;
+                return argbImage;
             }
         }
 
@@ -187,14 +187,14 @@ namespace Fennotra.Printing.Utility.Services
             var result = new List<PdfPageSettings>();
             using (var fileStream = GetFileReadStream(inputFile))
             {
-                using (var pdfDocumentStream = new PdfDocument(new PdfReader(fileStream)))
+                using (var pdfDocument = new PdfDocument(new PdfReader(fileStream)))
                 {
-                    var pages = pdfDocumentStream.GetNumberOfPages();
+                    var pageCount = pdfDocument.GetNumberOfPages();
                     // iText page numbers start at 1.
-                    for (int i = 1; i <= pages; i++)
+                    for (int i = 1; i <= pageCount; i++)
                     {
                         var settings = new PdfPageSettings();
-                        var page = pdfDocumentStream.GetPage(i);
+                        var page = pdfDocument.GetPage(i);
                         var isLandscape = page.GetPageSize().GetHeight() < page.GetPageSize().GetWidth();
                         if (!isLandscape)
                         {
