@@ -11,7 +11,7 @@ namespace Fennotra.Printing.Utility
         /// </summary>
         public static MapperConfiguration BuildProfile()
         {
-            var config = new MapperConfiguration(cfg =>
+            return new MapperConfiguration(cfg =>
             {
                 // Orientation and paper come from DefaultPageSettings, the printer's default page,
                 // not any per-document setting. PaperSize Width and Height are in hundredths of an
@@ -25,8 +25,6 @@ namespace Fennotra.Printing.Utility
                    .ForMember(dest => dest.PaperWidth, o => o.MapFrom(src => src.DefaultPageSettings.PaperSize.Width))
                    .ForMember(dest => dest.PaperHeight, o => o.MapFrom(src => src.DefaultPageSettings.PaperSize.Height));
             });
-
-            return config;
         }
     }
 }

@@ -131,7 +131,7 @@ namespace Fennotra.Printing.Utility.Services
                 {
                     builder.PageSetup.PaperSize = ConvertPaperSize(pageSettings.PaperSize.PaperName);
                 }
-                catch (UnknownPaperSizeException ex)
+                catch (UnknownPaperSizeException)
                 {
                     // PaperSize reports hundredths of an inch, so 850 becomes 8.5 in, which is 612
                     // pt.
@@ -341,7 +341,7 @@ namespace Fennotra.Printing.Utility.Services
                 {
                     builder.PageSetup.PaperSize = ConvertPaperSize(pageSettings.PaperSize.PaperName);
                 }
-                catch (UnknownPaperSizeException ex)
+                catch (UnknownPaperSizeException)
                 {
                     builder.PageSetup.PageHeight = ConvertUtil.InchToPoint(pageSettings.PaperSize.Height / 100d);
                     builder.PageSetup.PageWidth = ConvertUtil.InchToPoint(pageSettings.PaperSize.Width / 100d);
@@ -367,8 +367,7 @@ namespace Fennotra.Printing.Utility.Services
                 using (var ms = new MemoryStream())
                 {
                     img.Save(ms, ImageFormat.Png);
-                    var imageBytes = ms.ToArray();
-                    image = builder.InsertImage(imageBytes);
+                    image = builder.InsertImage(ms.ToArray());
                 }
             }
 

@@ -41,9 +41,7 @@ namespace Fennotra.Printing.Utility.Services
             var printerSettings = new PrinterSettings();
             PageSetupDialog psd = new PageSetupDialog
                        {PrinterSettings = printerSettings, PageSettings = printerSettings.DefaultPageSettings, ShowNetwork = true};
-            var dialogResult = psd.ShowDialog();
-
-            if (dialogResult == DialogResult.OK)
+            if (psd.ShowDialog() == DialogResult.OK)
             {
                 return psd.PageSettings;
             }
