@@ -62,7 +62,7 @@ namespace Fennotra.Printing.Utility.Services
                     path.EndsWith("jpeg") ||
                     path.EndsWith("tiff") ||
                     path.EndsWith("tif") ||
-                    path.EndsWith("jiff") ||
+                    path.EndsWith("jfif") ||
                     path.EndsWith("gif") ||
                    path.EndsWith("svg") ||
                    path.EndsWith("png") ||
