@@ -9,9 +9,11 @@ if ! dpkg -s $packages >/dev/null 2>&1; then
     apt-get update
     DEBIAN_FRONTEND=noninteractive apt-get install -y $packages
 fi
-pgrep -x cupsd >/dev/null || cupsd
-pgrep -x Xvfb >/dev/null || (Xvfb :99 -screen 0 1280x1024x24 >/dev/null 2>&1 &)
+# A server that was just stopped can stay a zombie for a moment, and pgrep counts it: so each
+# round starts again whichever server is not running, and zombies (state Z) don't count.
 for i in $(seq 40); do
+    pgrep -x -r D,R,S cupsd >/dev/null || cupsd || true
+    pgrep -x -r D,R,S Xvfb >/dev/null || (Xvfb :99 -screen 0 1280x1024x24 >/dev/null 2>&1 &)
     lpstat -r 2>/dev/null | grep -q "is running" && DISPLAY=:99 xdotool getdisplaygeometry >/dev/null 2>&1 && break
     sleep 0.5
 done
